@@ -1,0 +1,251 @@
+-- Tables of the meet database with the columns that the SQL of NansDB_Connecter.cs reads.
+-- Written so that both SQL Server and MariaDB accept it as it is.
+
+CREATE TABLE TBL_TAIKAI (
+    TAIKAINO int NULL,
+    TAIKAIMEI nvarchar(100) NULL,
+    KYOGIKAICODE nvarchar(20) NULL,
+    KYOGIJOUMEI nvarchar(100) NULL,
+    KYOGIJOCODE nvarchar(20) NULL,
+    KAISI nvarchar(20) NULL,
+    SYURYO nvarchar(20) NULL,
+    TAIKAIFLG int NULL
+);
+
+CREATE TABLE TBL_CONDITION (
+    TAIKAINO int NULL,
+    BASYO nvarchar(50) NULL,
+    HIDUKE nvarchar(20) NULL,
+    JIKOKU nvarchar(20) NULL,
+    TENKI nvarchar(20) NULL,
+    KION nvarchar(20) NULL,
+    SITUDO nvarchar(20) NULL,
+    FUKO nvarchar(20) NULL,
+    FUSOKU nvarchar(20) NULL
+);
+
+CREATE TABLE TBL_KYOGI (
+    TAIKAINO int NULL,
+    KYOGINO int NULL,
+    KYOGIMEI nvarchar(100) NULL,
+    SYUMOKUNO int NULL,
+    SYUBETUNO int NULL,
+    SEIBETUNO int NULL,
+    GATTAIFLG int NULL
+);
+
+CREATE TABLE TBL_ROUND (
+    TAIKAINO int NULL,
+    KYOGINO int NULL,
+    SUBNO int NULL,
+    ROUNDNO int NULL,
+    ROUNDMEI nvarchar(50) NULL,
+    HIDUKE nvarchar(20) NULL,
+    KAISI nvarchar(20) NULL,
+    KUMISUU int NULL,
+    KUMIWAKEFLG int NULL,
+    HOST nvarchar(50) NULL,
+    TUKAKIROKU nvarchar(100) NULL,
+    TYAKUDORI int NULL,
+    PLUS int NULL
+);
+
+CREATE TABLE TBL_KUMI (
+    TAIKAINO int NULL,
+    KYOGINO int NULL,
+    SUBNO int NULL,
+    ROUNDNO int NULL,
+    KUMINO int NULL,
+    KAISI nvarchar(20) NULL,
+    KYOGIFLG int NULL
+);
+
+CREATE TABLE TBL_LANE (
+    TAIKAINO int NULL,
+    KYOGINO int NULL,
+    SUBNO int NULL,
+    ROUNDNO int NULL,
+    KUMINO int NULL,
+    LANE int NULL,
+    KYOGISYANO int NULL,
+    SYUKKETU int NULL
+);
+
+CREATE TABLE TBL_RESULT (
+    TAIKAINO int NULL,
+    KYOGINO int NULL,
+    SUBNO int NULL,
+    ROUNDNO int NULL,
+    KUMINO int NULL,
+    LANE int NULL,
+    JYUNI int NULL,
+    KIROKU decimal(15,3) NULL,
+    PLUS int NULL,
+    EXTEND1 nvarchar(50) NULL,
+    EXTEND2 nvarchar(50) NULL,
+    EXTEND3 nvarchar(50) NULL,
+    EXTEND5 nvarchar(50) NULL,
+    RCOMMENT nvarchar(100) NULL
+);
+
+CREATE TABLE TBL_RESULT_SIGI (
+    TAIKAINO int NULL,
+    KYOGINO int NULL,
+    SUBNO int NULL,
+    ROUNDNO int NULL,
+    KUMINO int NULL,
+    LANE int NULL,
+    SIGINO int NULL,
+    KIROKU decimal(15,3) NULL,
+    EXTEND1 nvarchar(50) NULL,
+    EXTEND2 nvarchar(50) NULL,
+    EXTEND3 nvarchar(50) NULL,
+    EXTEND4 nvarchar(50) NULL
+);
+
+CREATE TABLE TBL_ORDER (
+    TAIKAINO int NULL,
+    KYOGINO int NULL,
+    SUBNO int NULL,
+    ROUNDNO int NULL,
+    KUMINO int NULL,
+    LANE int NULL,
+    SOUJUN int NULL,
+    KYOGISYANO int NULL
+);
+
+CREATE TABLE TBL_TEAM (
+    TAIKAINO int NULL,
+    TEAMNO int NULL,
+    ID int NULL,
+    KYOGISYANO int NULL
+);
+
+CREATE TABLE TBL_KYOGISYA (
+    TAIKAINO int NULL,
+    KYOGISYANO int NULL,
+    NUMBER1 nvarchar(10) NULL,
+    NUMBER2 int NULL,
+    KYOGISYAMEI nvarchar(100) NULL,
+    KYOGISYAKANA nvarchar(100) NULL,
+    SEIBETU int NULL,
+    SYOZOKUNO1 int NULL,
+    KOJINSYOZOKUTIMEI nvarchar(50) NULL,
+    GAKUNEN int NULL,
+    SEINEN nvarchar(20) NULL,
+    GAPPI nvarchar(20) NULL
+);
+
+CREATE TABLE TBL_SANKAKYOGI (
+    TAIKAINO int NULL,
+    KYOGINO int NULL,
+    KYOGISYANO int NULL,
+    OPENFLG int NULL
+);
+
+CREATE TABLE TBL_SYOZOKU (
+    TAIKAINO int NULL,
+    SYOZOKUNO int NULL,
+    SYOZOKUMEI nvarchar(100) NULL,
+    SYOZOKUTINO int NULL
+);
+
+CREATE TABLE TBL_SYOZOKUTI (
+    SYOZOKUTINO int NULL,
+    SYOZOKUTIMEI nvarchar(50) NULL,
+    PRINTNO int NULL
+);
+
+CREATE TABLE TBL_SYUBETU (
+    SYUBETUNO int NULL,
+    SYUBETUMEI nvarchar(50) NULL,
+    PRINTNO int NULL
+);
+
+CREATE TABLE TBL_SYUMOKU_MASTER (
+    SYUMOKUNO int NULL,
+    SYUMOKUMEI nvarchar(100) NULL,
+    SYUMOKUKUBUN int NULL,
+    KIROKUKUBUN int NULL
+);
+
+CREATE TABLE TBL_COMMENT (
+    COMMENTNO int NULL,
+    COMMENTRYAKU nvarchar(20) NULL,
+    COMMENTMEI nvarchar(100) NULL,
+    BUNRUI int NULL,
+    PRINTNO int NULL
+);
+
+CREATE TABLE TBL_KONSEI_MASTER (
+    SYUMOKUNO int NULL,
+    ID int NULL,
+    KONSEINO int NULL
+);
+
+CREATE TABLE TBL_KONSEI_SYUKEI (
+    TAIKAINO int NULL,
+    KYOGINO int NULL,
+    KYOGISYANO int NULL,
+    JYUNI int NULL,
+    TOKUTEN int NULL,
+    RCOMMENT nvarchar(100) NULL
+);
+
+CREATE TABLE TBL_KONSEI_KOBETU (
+    TAIKAINO int NULL,
+    KYOGINO int NULL,
+    KYOGISYANO int NULL,
+    SYUMOKUNO int NULL,
+    TOKUTEN int NULL,
+    KIROKU decimal(15,3) NULL,
+    KIROKUFLG int NULL,
+    KAZE nvarchar(20) NULL
+);
+
+CREATE TABLE TBL_TIMERACE (
+    TAIKAINO int NULL,
+    KYOGINO int NULL,
+    KUMI int NULL,
+    LANE int NULL,
+    SENSYUNO int NULL,
+    JYUNI int NULL
+);
+
+CREATE TABLE TBL_TAIKOU (
+    TAIKAINO int NULL,
+    TAIKOSENNO int NULL,
+    SYUKEIMEI nvarchar(100) NULL,
+    HOUHOU int NULL,
+    SENTAKU int NULL
+);
+
+CREATE TABLE TBL_TAIKOU_KEKKA (
+    TAIKAINO int NULL,
+    TAIKOSENNO int NULL,
+    SYUKEINO int NULL,
+    SYOZOKU nvarchar(100) NULL,
+    JYUNI int NULL,
+    TOKUTEN int NULL,
+    BONUS int NULL,
+    SANKA int NULL
+);
+
+CREATE TABLE TBL_TAIKOU_KYOGI (
+    TAIKAINO int NULL,
+    TAIKOSENNO int NULL,
+    KYOGINO int NULL
+);
+
+CREATE TABLE TBL_LAP (
+    SYUMOKUNO int NULL,
+    ID int NULL,
+    LAPNO int NULL
+);
+
+CREATE TABLE TBL_LAP_MASTER (
+    LAPNO int NULL,
+    LAPMEI nvarchar(50) NULL,
+    KUBUNFLG int NULL,
+    PRINTNO int NULL
+);
