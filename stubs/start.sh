@@ -23,7 +23,7 @@ fi
 if ! mariadb-admin --no-defaults --socket="$SOCKET" -u "$(id -un)" ping > /dev/null 2>&1; then
     /usr/sbin/mariadbd --no-defaults --datadir="$DATA_DIR" --socket="$SOCKET" --pid-file="$DATA_DIR/mariadb.pid" \
         --bind-address=127.0.0.1 --port=3306 --skip-name-resolve --lower-case-table-names=1 \
-        --character-set-server=utf8mb4 --user="$(id -un)" --log-error="$DATA_DIR/error.log" &
+        --character-set-server=utf8mb4 --user="$(id -un)" --log-error="$DATA_DIR/error.log" < /dev/null > "$DATA_DIR/mariadbd.out" 2>&1 &
     for _ in $(seq 60); do
         mariadb-admin --no-defaults --socket="$SOCKET" -u "$(id -un)" ping > /dev/null 2>&1 && break
         sleep 1
@@ -41,7 +41,7 @@ mariadb --no-defaults --socket="$SOCKET" -u "$(id -un)" nansdb < src/schema.sql
 
 if ! (exec 3<> /dev/tcp/127.0.0.1/1433) 2> /dev/null; then
     dotnet build stubs/SqlServerStandIn -c Release -o "$DATA_DIR/standin" > "$DATA_DIR/standin-build.log" || { cat "$DATA_DIR/standin-build.log"; exit 1; }
-    nohup dotnet "$DATA_DIR/standin/SqlServerStandIn.dll" > "$DATA_DIR/standin.log" 2>&1 &
+    nohup dotnet "$DATA_DIR/standin/SqlServerStandIn.dll" < /dev/null > "$DATA_DIR/standin.log" 2>&1 &
     for _ in $(seq 60); do
         (exec 3<> /dev/tcp/127.0.0.1/1433) 2> /dev/null && break
         sleep 1

@@ -40,7 +40,6 @@ namespace SqlServerStandIn
         private const byte TYPE_NUMERICN = 0x6C;
         private const byte TYPE_NVARCHAR = 0xE7;
         private const byte TYPE_NTEXT = 0x63;
-        private const ushort RPC_PROCID_EXECUTESQL = 10;
 
         // Latin1_General_CI_AS, sent as the connection's collation and with every nvarchar column.
         private static readonly byte[] aryCollation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
@@ -295,19 +294,11 @@ namespace SqlServerStandIn
 
             if (blnParamRpc)
             {
+                // The procedure, sp_executesql, comes by its id (0xFFFF, then the id) or by name;
+                // option flags follow.
                 ushort intNameLength = br.ReadUInt16();
-                string strProc = intNameLength == 0xFFFF ? null : Encoding.Unicode.GetString(br.ReadBytes(intNameLength * 2));
-                ushort intProcId = strProc == null ? br.ReadUInt16() : (ushort)0;
+                br.ReadBytes(intNameLength == 0xFFFF ? 2 : intNameLength * 2);
                 br.ReadUInt16();
-                if (intProcId != RPC_PROCID_EXECUTESQL && !string.Equals(strProc, "sp_executesql", StringComparison.OrdinalIgnoreCase))
-                {
-                    SendReply(bw =>
-                    {
-                        WriteError(bw, 2812, 16, "Could not find stored procedure '" + (strProc ?? intProcId.ToString()) + "'.");
-                        WriteDone(bw, TOKEN_DONEPROC, DONE_ERROR, 0, 0);
-                    });
-                    return;
-                }
                 while (br.BaseStream.Position < br.BaseStream.Length)
                 {
                     string strName = Encoding.Unicode.GetString(br.ReadBytes(br.ReadByte() * 2));
@@ -377,9 +368,16 @@ namespace SqlServerStandIn
             if (bytType == TYPE_INTN)
             {
                 br.ReadByte();
-                byte bytLength = br.ReadByte();
-                byte[] aryValue = br.ReadBytes(bytLength);
-                return bytLength == 0 ? null : bytLength == 8 ? BitConverter.ToInt64(aryValue, 0) : bytLength == 4 ? BitConverter.ToInt32(aryValue, 0) : bytLength == 2 ? BitConverter.ToInt16(aryValue, 0) : (object)aryValue[0];
+                byte[] aryValue = br.ReadBytes(br.ReadByte());
+                switch (aryValue.Length)
+                {
+                    case 0:
+                        return null;
+                    case 8:
+                        return BitConverter.ToInt64(aryValue, 0);
+                    default:
+                        return BitConverter.ToInt32(aryValue, 0);
+                }
             }
             if (bytType == TYPE_DECIMALN || bytType == TYPE_NUMERICN)
             {
