@@ -12,6 +12,10 @@ using MySqlConnector;
 
 namespace SqlServerStandIn
 {
+    /// <summary>
+    /// One client connection: answers PRELOGIN and LOGIN7, then runs SQL batches and
+    /// sp_executesql calls on its own MariaDB connection.
+    /// </summary>
     class TdsSession
     {
         // Message types (packet header) and tokens of MS-TDS.
@@ -41,7 +45,7 @@ namespace SqlServerStandIn
         private const byte TYPE_NVARCHAR = 0xE7;
         private const byte TYPE_NTEXT = 0x63;
 
-        // Latin1_General_CI_AS, sent as the connection's collation and with every nvarchar column.
+        // SQL_Latin1_General_CP1_CI_AS, sent as the connection's collation and with every nvarchar column.
         private static readonly byte[] aryCollation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
 
         private static readonly Regex regSetOption = new Regex(@"\bSET\s+(FMTONLY|NO_BROWSETABLE)\s+(ON|OFF)\s*;?", RegexOptions.IgnoreCase);
