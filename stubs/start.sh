@@ -9,6 +9,8 @@ cd "$(dirname "$0")/.."
 DATA_DIR=${NANSDB_DATA_DIR:-/tmp/nansdb-mariadb}
 SOCKET=$DATA_DIR/mariadb.sock
 SUDO=$([ "$(id -u)" = 0 ] || echo sudo)
+mariadb_up() { mariadb-admin --no-defaults --socket="$SOCKET" -u "$(id -un)" ping > /dev/null 2>&1; }
+standin_up() { (exec 3<> /dev/tcp/127.0.0.1/1433) 2> /dev/null; }
 
 if [ ! -x /usr/sbin/mariadbd ]; then
     $SUDO apt-get update
@@ -20,12 +22,12 @@ if [ ! -d "$DATA_DIR/mysql" ]; then
     mariadb-install-db --no-defaults --datadir="$DATA_DIR" --user="$(id -un)" --lower-case-table-names=1 > "$DATA_DIR/install.log"
 fi
 
-if ! mariadb-admin --no-defaults --socket="$SOCKET" -u "$(id -un)" ping > /dev/null 2>&1; then
+if ! mariadb_up; then
     /usr/sbin/mariadbd --no-defaults --datadir="$DATA_DIR" --socket="$SOCKET" --pid-file="$DATA_DIR/mariadb.pid" \
         --bind-address=127.0.0.1 --port=3306 --skip-name-resolve --lower-case-table-names=1 \
         --character-set-server=utf8mb4 --user="$(id -un)" --log-error="$DATA_DIR/error.log" < /dev/null > "$DATA_DIR/mariadbd.out" 2>&1 &
     for _ in $(seq 60); do
-        mariadb-admin --no-defaults --socket="$SOCKET" -u "$(id -un)" ping > /dev/null 2>&1 && break
+        mariadb_up && break
         sleep 1
     done
 fi
@@ -39,13 +41,13 @@ GRANT ALL PRIVILEGES ON nansdb.* TO 'nans'@'127.0.0.1';
 SQL
 mariadb --no-defaults --socket="$SOCKET" -u "$(id -un)" nansdb < src/schema.sql
 
-if ! (exec 3<> /dev/tcp/127.0.0.1/1433) 2> /dev/null; then
+if ! standin_up; then
     dotnet build stubs/SqlServerStandIn -c Release -o "$DATA_DIR/standin" > "$DATA_DIR/standin-build.log" || { cat "$DATA_DIR/standin-build.log"; exit 1; }
     nohup dotnet "$DATA_DIR/standin/SqlServerStandIn.dll" < /dev/null > "$DATA_DIR/standin.log" 2>&1 &
     for _ in $(seq 60); do
-        (exec 3<> /dev/tcp/127.0.0.1/1433) 2> /dev/null && break
+        standin_up && break
         sleep 1
     done
 fi
-(exec 3<> /dev/tcp/127.0.0.1/1433) 2> /dev/null || { cat "$DATA_DIR/standin.log"; exit 1; }
+standin_up || { cat "$DATA_DIR/standin.log"; exit 1; }
 echo "MariaDB on 127.0.0.1:3306 and the SQL Server stand-in on 127.0.0.1:1433 are running."

@@ -22,7 +22,6 @@ namespace SqlServerStandIn
         private const byte PKT_SQLBATCH = 0x01;
         private const byte PKT_RPC = 0x03;
         private const byte PKT_REPLY = 0x04;
-        private const byte PKT_ATTENTION = 0x06;
         private const byte PKT_LOGIN7 = 0x10;
         private const byte PKT_PRELOGIN = 0x12;
         private const byte TOKEN_COLMETADATA = 0x81;
@@ -37,7 +36,6 @@ namespace SqlServerStandIn
         private const ushort DONE_MORE = 0x01;
         private const ushort DONE_ERROR = 0x02;
         private const ushort DONE_COUNT = 0x10;
-        private const ushort DONE_ATTN = 0x20;
         private const ushort CMD_SELECT = 0xC1;
         private const byte TYPE_INTN = 0x26;
         private const byte TYPE_DECIMALN = 0x6A;
@@ -89,10 +87,6 @@ namespace SqlServerStandIn
                     else if (bytType == PKT_SQLBATCH || bytType == PKT_RPC)
                     {
                         RunRequest(bytType == PKT_RPC, aryMessage);
-                    }
-                    else if (bytType == PKT_ATTENTION)
-                    {
-                        SendReply(bw => WriteDone(bw, TOKEN_DONE, DONE_ATTN, 0, 0));
                     }
                 }
             }
@@ -373,15 +367,7 @@ namespace SqlServerStandIn
             {
                 br.ReadByte();
                 byte[] aryValue = br.ReadBytes(br.ReadByte());
-                switch (aryValue.Length)
-                {
-                    case 0:
-                        return null;
-                    case 8:
-                        return BitConverter.ToInt64(aryValue, 0);
-                    default:
-                        return BitConverter.ToInt32(aryValue, 0);
-                }
+                return aryValue.Length == 0 ? null : (object)BitConverter.ToInt32(aryValue, 0);
             }
             if (bytType == TYPE_DECIMALN || bytType == TYPE_NUMERICN)
             {
