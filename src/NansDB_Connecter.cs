@@ -413,8 +413,8 @@ namespace 記録公認申請用CSVデータ作成ソフト
             DataSet myDataSet = new DataSet();
 
             // Dates are shown as yyyy/mm/dd only when kaisi has exactly 8 characters, otherwise
-            // the stored text is shown as it is; the end date reuses the start date's length test.
-            string strSQL = "select taikaino as No,taikaimei as 大会名,case when len(kaisi) = 8 then SUBSTRING(kaisi,1,4)+'/'+SUBSTRING(kaisi,5,2)+'/'+SUBSTRING(kaisi,7,2) else kaisi end as 開始日,case when len(kaisi) = 8 then SUBSTRING(syuryo,1,4)+'/'+SUBSTRING(syuryo,5,2)+'/'+SUBSTRING(syuryo,7,2) else syuryo end as 終了日, case when taikaiflg = 2 then '大会終了' when taikaiflg = 1 then '開催中' else '未開催' end as ｽﾃｰﾀｽ from tbl_taikai order by case when taikaiflg = 1 then 1 when taikaiflg = 2 then 3 else 2 end";
+            // the stored text is shown as it is; the end date is tested by its own length.
+            string strSQL = "select taikaino as No,taikaimei as 大会名,case when len(kaisi) = 8 then SUBSTRING(kaisi,1,4)+'/'+SUBSTRING(kaisi,5,2)+'/'+SUBSTRING(kaisi,7,2) else kaisi end as 開始日,case when len(syuryo) = 8 then SUBSTRING(syuryo,1,4)+'/'+SUBSTRING(syuryo,5,2)+'/'+SUBSTRING(syuryo,7,2) else syuryo end as 終了日, case when taikaiflg = 2 then '大会終了' when taikaiflg = 1 then '開催中' else '未開催' end as ｽﾃｰﾀｽ from tbl_taikai order by case when taikaiflg = 1 then 1 when taikaiflg = 2 then 3 else 2 end";
 
             myDataSet = SelectRows(this.ConnectionString, strSQL);
 
@@ -497,7 +497,7 @@ namespace 記録公認申請用CSVデータ作成ソフト
             // SYUKKETU 1 becomes 65534, so those rows sort after every real rank; a missing result
             // row (null rank) becomes 0 and sorts first. A null record becomes 0.000 so the column
             // never holds null.
-            string strSQL = "SELECT l.kyogino as KYOGINO, l.subno as SUBNO, l.roundno as ROUNDNO, l.kumino as KUMI, CASE WHEN r.jyuni = 0 AND l.syukketu = 2 THEN 65535 WHEN r.jyuni = 0 AND l.syukketu = 1 THEN 65534 WHEN r.jyuni is null THEN 0 ELSE r.jyuni END as JYUNI, CASE WHEN r.extend2 is null THEN '' ELSE r.extend2 END as KEISOKUKUBUN, CASE WHEN r.kiroku is null THEN CAST(CAST('0,000' AS money) AS decimal(15,3)) ELSE r.kiroku END as KIROKU, r.extend1 as KAZE, r.extend3 as TOKUTEN, CASE WHEN r.extend5 is null THEN '' ELSE r.extend5 END as REACTIONTIME, CASE WHEN r.rcomment is null THEN '' ELSE r.rcomment END as COMMENT, l.syukketu as SYUKKETU, ks.number1 as NUMBER1, ks.number2 as NUMBER2, ks.kyogisyamei as KYOGISYAMEI, ks.kyogisyakana as KYOGISYAKANA, st.syozokutimei as SYOZOKUTI, ks.syozokuno1 as SYOZOKUNO, s.syozokumei as SYOZOKUMEI, l.lane as LANE, l.kyogisyano as KYOGISYANO, sm.syumokukubun as SYUMOKUKUBUN	FROM tbl_lane l left join tbl_result r on r.taikaino = l.taikaino and r.kyogino = l.kyogino and r.subno = l.subno and r.roundno = l.roundno and r.kumino = l.kumino and r.lane = l.lane left join tbl_kyogisya ks on r.taikaino = ks.taikaino and l.kyogisyano = ks.kyogisyano left join tbl_syozoku s on r.taikaino = s.taikaino and ks.syozokuno1 = s.syozokuno left join tbl_kyogi kg on l.taikaino = kg.taikaino and l.kyogino = kg.kyogino left join tbl_syumoku_master sm on kg.syumokuno = sm.syumokuno left join tbl_syozokuti st on s.syozokutino = st.syozokutino WHERE l.taikaino = @taikaino and l.kyogino = @kyogino and l.subno = @subno and l.roundno = @roundno and l.kumino = @kumino ORDER BY r.kumino, jyuni, l.lane";
+            string strSQL = "SELECT l.kyogino as KYOGINO, l.subno as SUBNO, l.roundno as ROUNDNO, l.kumino as KUMI, CASE WHEN r.jyuni = 0 AND l.syukketu = 2 THEN 65535 WHEN r.jyuni = 0 AND l.syukketu = 1 THEN 65534 WHEN r.jyuni is null THEN 0 ELSE r.jyuni END as JYUNI, CASE WHEN r.extend2 is null THEN '' ELSE r.extend2 END as KEISOKUKUBUN, CASE WHEN r.kiroku is null THEN CAST(CAST('0,000' AS money) AS decimal(15,3)) ELSE r.kiroku END as KIROKU, r.extend1 as KAZE, r.extend3 as TOKUTEN, CASE WHEN r.extend5 is null THEN '' ELSE r.extend5 END as REACTIONTIME, CASE WHEN r.rcomment is null THEN '' ELSE r.rcomment END as COMMENT, l.syukketu as SYUKKETU, ks.number1 as NUMBER1, ks.number2 as NUMBER2, ks.kyogisyamei as KYOGISYAMEI, ks.kyogisyakana as KYOGISYAKANA, st.syozokutimei as SYOZOKUTI, ks.syozokuno1 as SYOZOKUNO, s.syozokumei as SYOZOKUMEI, l.lane as LANE, l.kyogisyano as KYOGISYANO, sm.syumokukubun as SYUMOKUKUBUN	FROM tbl_lane l left join tbl_result r on r.taikaino = l.taikaino and r.kyogino = l.kyogino and r.subno = l.subno and r.roundno = l.roundno and r.kumino = l.kumino and r.lane = l.lane left join tbl_kyogisya ks on l.taikaino = ks.taikaino and l.kyogisyano = ks.kyogisyano left join tbl_syozoku s on l.taikaino = s.taikaino and ks.syozokuno1 = s.syozokuno left join tbl_kyogi kg on l.taikaino = kg.taikaino and l.kyogino = kg.kyogino left join tbl_syumoku_master sm on kg.syumokuno = sm.syumokuno left join tbl_syozokuti st on s.syozokutino = st.syozokutino WHERE l.taikaino = @taikaino and l.kyogino = @kyogino and l.subno = @subno and l.roundno = @roundno and l.kumino = @kumino ORDER BY r.kumino, jyuni, l.lane";
 
             SqlParameter[] aryParams = new SqlParameter[5];
             aryParams[0] = new SqlParameter("taikaino", intParamTaikaiNo);
@@ -1265,7 +1265,7 @@ namespace 記録公認申請用CSVデータ作成ソフト
 "     AND REPLACE(RESULT_SIGI.EXTEND1, ',', '') < 200 " +
 " ) KEKKA " +
 "ORDER BY " +
-"     KEKKA.EXTEND1 DESC, KEKKA.KIROKU DESC ";
+"     CAST(KEKKA.EXTEND1 AS int) DESC, KEKKA.KIROKU DESC ";
 
             SqlParameter[] aryParams = new SqlParameter[6];
             aryParams[0] = new SqlParameter("TAIKAINO", intParamTaikaiNo);
@@ -1385,6 +1385,11 @@ namespace 記録公認申請用CSVデータ作成ソフト
             aryParams[4] = new SqlParameter("kumino", intParamKumiNo);
 
             myDataSet = SelectRows(this.ConnectionString, strSQL, aryParams);
+            // A heat without attempt rows has no group and so no row: it counts 0 attempts.
+            if (myDataSet.Tables[0].Rows.Count == 0)
+            {
+                return 0;
+            }
             DataRow aryFieldCnt = myDataSet.Tables[0].Rows[0];
             // The cast needs the column to come back as int; max() keeps the type of sigino.
             int intFieldCnt = (int)aryFieldCnt["試技数"];
@@ -1852,6 +1857,8 @@ namespace 記録公認申請用CSVデータ作成ソフト
         "     AND A.KYOGINO = RS.KYOGINO" +
         "     AND A.KUMI = RS.KUMINO" +
         "     AND A.LANE = RS.LANE" +
+        "     AND RS.SUBNO = 0" +
+        "     AND RS.ROUNDNO = @ROUNDNO" +
         "     LEFT JOIN TBL_LANE AS B ON " +
         "         A.TAIKAINO = B.TAIKAINO" +
         "     AND A.KYOGINO = B.KYOGINO " +
@@ -2158,7 +2165,7 @@ namespace 記録公認申請用CSVデータ作成ソフト
         public DataSet GetLapmei(int intParamLapFlg)
         {
             DataSet myDataSet = new DataSet();
-            string strSQL = "select lm.lapno, lm.lapmei as lapmei from tbl_lap_master lm where lm.kubunflg = 2 order by lm.printno";
+            string strSQL = "select lm.lapno, lm.lapmei as lapmei from tbl_lap_master lm where lm.kubunflg = @kubunflg order by lm.printno";
 
             SqlParameter[] aryParams = new SqlParameter[1];
             aryParams[0] = new SqlParameter("kubunflg", intParamLapFlg);
@@ -2179,8 +2186,12 @@ namespace 記録公認申請用CSVデータ作成ソフト
             aryParams[1] = new SqlParameter("syumokukubun", intParamShumokuKB);
             myDataSet = SelectRows(this.ConnectionString, strSQL, aryParams);
 
-            // The grouped count yields one row when any event of that category exists in the meet;
-            // the cast needs count() to arrive as int, which it does.
+            // The grouped count yields one row when any event of that category exists in the meet,
+            // and no row (0 events) otherwise; the cast needs count() to arrive as int, which it does.
+            if (myDataSet.Tables[0].Rows.Count == 0)
+            {
+                return 0;
+            }
             DataRow drRow1 = myDataSet.Tables[0].Rows[0];
             return (int)drRow1["kanmonsu"];
         }

@@ -165,7 +165,9 @@ namespace 記録公認申請用CSVデータ作成ソフト.Tests
         [Fact]
         public void GetResultList_SortsAbsentRunnersLastAndMissingResultsFirst()
         {
-            Insert("TBL_KYOGISYA", "TAIKAINO, KYOGISYANO, NUMBER1, NUMBER2, KYOGISYAMEI", 1, 101, "A", 1, "一", 1, 102, null, 2, "二", 1, 103, "A", 3, "三", 1, 104, "A", 4, "四");
+            Insert("TBL_SYOZOKU", "TAIKAINO, SYOZOKUNO, SYOZOKUMEI", 1, 11, "A高校");
+            Insert("TBL_KYOGISYA", "TAIKAINO, KYOGISYANO, NUMBER1, NUMBER2, KYOGISYAMEI, SYOZOKUNO1",
+                1, 101, "A", 1, "一", 11, 1, 102, null, 2, "二", 11, 1, 103, "A", 3, "三", 11, 1, 104, "A", 4, "四", 11);
             Insert("TBL_LANE", "TAIKAINO, KYOGINO, SUBNO, ROUNDNO, KUMINO, LANE, KYOGISYANO, SYUKKETU",
                 1, 1, 0, 1, 1, 1, 101, 0, 1, 1, 0, 1, 1, 2, 102, 2, 1, 1, 0, 1, 1, 3, 103, 1, 1, 1, 0, 1, 1, 4, 104, 0);
             Insert("TBL_RESULT", "TAIKAINO, KYOGINO, SUBNO, ROUNDNO, KUMINO, LANE, JYUNI, KIROKU",
@@ -177,6 +179,9 @@ namespace 記録公認申請用CSVデータ作成ソフト.Tests
             Assert.Equal("0,2,65534,65535", Values(myDataSet, "JYUNI"));
             Assert.Equal(0m, myDataSet.Tables[0].Rows[0]["KIROKU"]);
             Assert.Equal(10.5m, myDataSet.Tables[0].Rows[1]["KIROKU"]);
+            Assert.Equal("四,一,三,二", Values(myDataSet, "KYOGISYAMEI"));
+            Assert.Equal("A4", myDataSet.Tables[0].Rows[0]["NUMBER1"].ToString() + myDataSet.Tables[0].Rows[0]["NUMBER2"]);
+            Assert.Equal("A高校,A高校,A高校,A高校", Values(myDataSet, "SYOZOKUMEI"));
 
             myDataSet = myConnecter.GetStartList(1, 1, 0, 1, 1);
 
@@ -276,6 +281,7 @@ namespace 記録公認申請用CSVデータ作成ソフト.Tests
             Assert.Equal("O,XO", Values(myDataSet, "sigi_kekka"));
             Assert.Equal("1,2,3", Values(myConnecter.GetHighJumpSigi(1, 5, 0, 1, 1, 1), "試技No"));
             Assert.Equal(3, myConnecter.GetHighJumpSigiCnt(1, 5, 0, 1, 1));
+            Assert.Equal(0, myConnecter.GetHighJumpSigiCnt(1, 5, 0, 1, 2));
         }
 
         [Fact]
@@ -337,10 +343,13 @@ namespace 記録公認申請用CSVデータ作成ソフト.Tests
             Insert("TBL_LANE", "TAIKAINO, KYOGINO, SUBNO, ROUNDNO, KUMINO, LANE, KYOGISYANO, SYUKKETU",
                 1, 6, 0, 1, 1, 1, 301, 1, 1, 6, 0, 1, 1, 2, 302, 1, 1, 6, 0, 1, 2, 1, 303, 1);
             Insert("TBL_SANKAKYOGI", "TAIKAINO, KYOGINO, KYOGISYANO, OPENFLG", 1, 6, 301, 0, 1, 6, 302, 0, 1, 6, 303, 0);
+            Insert("TBL_RESULT", "TAIKAINO, KYOGINO, SUBNO, ROUNDNO, KUMINO, LANE, KIROKU",
+                1, 6, 0, 1, 1, 2, 900.5m, 1, 6, 0, 2, 1, 2, 880.1m, 1, 6, 81, 1, 1, 2, 870.2m);
 
             DataSet myDataSet = myConnecter.GetTimelaceShuukeiInf(1, 6, 1);
 
             Assert.Equal("302,303,301", Values(myDataSet, "競技者No"));
+            Assert.Equal(900.5m, myDataSet.Tables[0].Rows[0]["KIROKU"]);
             Assert.Equal("1,2,0", Values(myDataSet, "順位"));
             Assert.Equal("5000m,5000m,5000m", Values(myDataSet, "競技名"));
         }
@@ -394,6 +403,7 @@ namespace 記録公認申請用CSVデータ作成ソフト.Tests
             Assert.Equal("10km,5km", Values(myConnecter.GetLapmei(1, 7), "lapmei"));
             Assert.Equal("5km,10km", Values(myConnecter.GetLapmei(2), "lapmei"));
             Assert.Equal(2, myConnecter.GetKanmonsu(1, 9));
+            Assert.Equal(0, myConnecter.GetKanmonsu(1, 8));
         }
 
         [Fact]
