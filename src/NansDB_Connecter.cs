@@ -1390,10 +1390,9 @@ namespace 記録公認申請用CSVデータ作成ソフト
             {
                 return 0;
             }
-            DataRow aryFieldCnt = myDataSet.Tables[0].Rows[0];
+            DataRow drSigiCnt = myDataSet.Tables[0].Rows[0];
             // The cast needs the column to come back as int; max() keeps the type of sigino.
-            int intFieldCnt = (int)aryFieldCnt["試技数"];
-            return intFieldCnt;
+            return (int)drSigiCnt["試技数"];
         }
 
         #endregion
