@@ -2191,8 +2191,8 @@ namespace 記録公認申請用CSVデータ作成ソフト
             {
                 return 0;
             }
-            DataRow drRow1 = myDataSet.Tables[0].Rows[0];
-            return (int)drRow1["kanmonsu"];
+            DataRow drKanmonsu = myDataSet.Tables[0].Rows[0];
+            return (int)drKanmonsu["kanmonsu"];
         }
 
         /// <summary>
